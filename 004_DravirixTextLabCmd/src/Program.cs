@@ -176,22 +176,21 @@ Look for more info - http://vendor.example/TextLab/Cmd.htm
         public static Options ReadOptions(string[] args)
         {
             var textTypeCode = IntOpt(args, "-texttype:", 1);
-            // Any code not listed as a key falls back to ListMark.N1 further down. Codes 1 and 2
-            // both map to N1 here.
+            // Any code not listed as a key falls back to ListMark.NumbersAndPoint further down.
+            // Each code gives the mark the usage lists for it.
             var marks = new Dictionary<int, ListMark>() {
-                { 1, ListMark.N1},
-                { 2, ListMark.N1},
-                { 3, ListMark.N2},
-                { 4, ListMark.Ist1},
-                { 5, ListMark.Ist2},
-                { 6, ListMark.T1},
-                { 7, ListMark.T2},
-                { 8, ListMark.t1},
-                { 9, ListMark.t2},
-                { 10, ListMark.L1},
-                { 11, ListMark.L2},
-                { 12, ListMark.l1},
-                { 13, ListMark.l2}
+                { 1, ListMark.NumbersAndPoint},
+                { 2, ListMark.NumbersAndBracket},
+                { 3, ListMark.CapitalLatinNumbers},
+                { 4, ListMark.LatinNumbers},
+                { 5, ListMark.CapitalLetterAndPoint},
+                { 6, ListMark.CapitalLetterAndBracket},
+                { 7, ListMark.LetterAndPoint},
+                { 8, ListMark.LetterAndBracket},
+                { 9, ListMark.CapitalCyrilicLetterAndPoint},
+                { 10, ListMark.CapitalCyrilicLetterAndBracket},
+                { 11, ListMark.CyrilicLetterAndPoint},
+                { 12, ListMark.CyrilicLetterAndBracket}
             };
             var listMarkCode = IntOpt(args, "-listmark:", 1);
             // The flag is inverted: passing -nlistBtm sets ListLowLevel to false, and the default
@@ -220,7 +219,7 @@ Look for more info - http://vendor.example/TextLab/Cmd.htm
                 ListMark =
                     marks.ContainsKey(listMarkCode)
                     ? marks[listMarkCode]
-                    : ListMark.N1,
+                    : ListMark.NumbersAndPoint,
             };
             return options;
         }
@@ -251,13 +250,13 @@ Look for more info - http://vendor.example/TextLab/Cmd.htm
                 case "BulletedLines":
                     // The Bulleted and Multi* actions always use a fixed ListMark and ignore
                     // -listmark.
-                    return TextEngine.ListLines(s, ListMark.Bullet, op.ListBullets);
+                    return TextEngine.ListLines(s, ListMark.Bullets, op.ListBullets);
                 case "MultiNumberedLines":
                     return TextEngine.MultiLineList(s,
-                        ListMark.N1, op.ListBullets, op.TabSize, op.ListLowLevel);
+                        ListMark.NumbersAndPoint, op.ListBullets, op.TabSize, op.ListLowLevel);
                 case "MultiBulletedLines":
                     return TextEngine.MultiLineList(s,
-                        ListMark.Bullet, op.ListBullets, op.TabSize, op.ListLowLevel);
+                        ListMark.Bullets, op.ListBullets, op.TabSize, op.ListLowLevel);
                 case "CleanLineBullets":
                     return TextEngine.DeleteLineMarks(s, op.ListBullets);
                 case "SortLines":
@@ -268,13 +267,13 @@ Look for more info - http://vendor.example/TextLab/Cmd.htm
                         op.ListMark, op.ListBullets, op.TabSize);
                 case "BulletedPgs":
                     return TextEngine.ListParagraphs(s,
-                        ListMark.Bullet, op.ListBullets, op.TabSize);
+                        ListMark.Bullets, op.ListBullets, op.TabSize);
                 case "MultiNumberedPgs":
                     return TextEngine.MultiParagraphList(s,
-                        ListMark.N1, op.ListBullets, op.TabSize, op.ListLowLevel);
+                        ListMark.NumbersAndPoint, op.ListBullets, op.TabSize, op.ListLowLevel);
                 case "MultiBulletedPgs":
                     return TextEngine.MultiParagraphList(s,
-                        ListMark.Bullet, op.ListBullets, op.TabSize, op.ListLowLevel);
+                        ListMark.Bullets, op.ListBullets, op.TabSize, op.ListLowLevel);
                 case "CleanPgsBullets":
                     return TextEngine.DeleteParagraphMarks(s, op.ListBullets);
                 case "Columns":
