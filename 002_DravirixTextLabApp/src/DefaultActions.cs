@@ -153,7 +153,7 @@ namespace Dravirix.TextLab.App
 				KeyModifiers = 0,
 				Keys = Keys.None,
 				TextChanger = delegate (string s, string p, ref string t, ref string c, TextAction a, Options op)
-				{ t = TextEngine.ListLines(s, ListMark.Bullet, op.ListBullets); }
+				{ t = TextEngine.ListLines(s, ListMark.Bullets, op.ListBullets); }
 			},
 			new TextAction { //11
 				Name = "Multilevel Numbered Lines",
@@ -164,7 +164,7 @@ namespace Dravirix.TextLab.App
 				KeyModifiers = 0,
 				Keys = Keys.None,
 				TextChanger = delegate (string s, string p, ref string t, ref string c, TextAction a, Options op)
-				{ t = TextEngine.MultiLineList(s, ListMark.Number, op.ListBullets, (int)op.TabSize, !op.NoListLowLevel); }
+				{ t = TextEngine.MultiLineList(s, ListMark.NumbersAndPoint, op.ListBullets, (int)op.TabSize, !op.NoListLowLevel); }
 			},
 			new TextAction { //12
 				Name = "Multilevel Bulleted Lines",
@@ -175,7 +175,7 @@ namespace Dravirix.TextLab.App
 				KeyModifiers = 0,
 				Keys = Keys.None,
 				TextChanger = delegate (string s, string p, ref string t, ref string c, TextAction a, Options op)
-				{ t = TextEngine.MultiLineList(s, ListMark.Bullet, op.ListBullets, (int)op.TabSize, !op.NoListLowLevel); }
+				{ t = TextEngine.MultiLineList(s, ListMark.Bullets, op.ListBullets, (int)op.TabSize, !op.NoListLowLevel); }
 			},
 			new TextAction { //13
 				Name = "Clean Line Bullets and Numbers",
@@ -223,7 +223,7 @@ namespace Dravirix.TextLab.App
 				KeyModifiers = 0,
 				Keys = Keys.None,
 				TextChanger = delegate (string s, string p, ref string t, ref string c, TextAction a, Options op)
-				{ t = TextEngine.ListParagraphs(s, ListMark.Bullet, op.ListBullets, (int)op.TabSize); }
+				{ t = TextEngine.ListParagraphs(s, ListMark.Bullets, op.ListBullets, (int)op.TabSize); }
 			},
 			new TextAction { //18
 				Name = "Multilevel Numbered Paragraphs",
@@ -234,7 +234,7 @@ namespace Dravirix.TextLab.App
 				KeyModifiers = 0,
 				Keys = Keys.None,
 				TextChanger = delegate (string s, string p, ref string t, ref string c, TextAction a, Options op)
-				{ t = TextEngine.MultiParagraphList(s, ListMark.Number, op.ListBullets, (int)op.TabSize, !op.NoListLowLevel); }
+				{ t = TextEngine.MultiParagraphList(s, ListMark.NumbersAndPoint, op.ListBullets, (int)op.TabSize, !op.NoListLowLevel); }
 			},
 			new TextAction { //19
 				Name = "Multilevel Bulleted Paragraphs",
@@ -245,7 +245,7 @@ namespace Dravirix.TextLab.App
 				KeyModifiers = 0,
 				Keys = Keys.None,
 				TextChanger = delegate (string s, string p, ref string t, ref string c, TextAction a, Options op)
-				{ t = TextEngine.MultiParagraphList(s, ListMark.Bullet, op.ListBullets, (int)op.TabSize, !op.NoListLowLevel); }
+				{ t = TextEngine.MultiParagraphList(s, ListMark.Bullets, op.ListBullets, (int)op.TabSize, !op.NoListLowLevel); }
 			},
 			new TextAction { //20
 				Name = "Clean Paragraph Bullets and Numbers",

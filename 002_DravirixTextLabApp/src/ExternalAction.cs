@@ -1,4 +1,5 @@
 using System;
+using Dravirix.Util;
 
 using Dravirix.TextLab.Engine;
 

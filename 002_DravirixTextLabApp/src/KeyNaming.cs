@@ -145,7 +145,7 @@ namespace Dravirix.TextLab.App
 				(((modifiers & KeyModifiers.Control) != 0) ? "Ctrl+" : "") +
 				(((modifiers & KeyModifiers.Alt) != 0) ? "Alt+" : "") +
 				(((modifiers & KeyModifiers.Shift) != 0) ? "Shift+" : "") +
-				(((modifiers & KeyModifiers.WindowsKey) != 0) ? "Win+" : "") +
+				(((modifiers & KeyModifiers.Windows) != 0) ? "Win+" : "") +
 				KeyName(keys);
 			
 			return hotKeyStr;

@@ -1,5 +1,6 @@
 using System;
 using Dravirix.TextLab.Engine;
+using TextTypes = Dravirix.TextLab.Engine.TextTypes;
 using Dravirix.Util;
 using Dravirix.TextLab.App.Properties;
 
@@ -228,11 +229,17 @@ namespace Dravirix.TextLab.App
             config.SaveAs(filePath);
         }
 
+        /// <summary>
+        /// Replaces the per-user configuration with the given file and reads the options from it.
+        /// </summary>
         public void LoadFile(string filePath)
         {
             var config = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.PerUserRoamingAndLocal);
 
-            config.SaveAs(filePath);
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(config.FilePath));
+            System.IO.File.Copy(filePath, config.FilePath, true);
+            Settings.Default.Reload();
+            LoadConfig();
         }
 
         public void WriteTrace()
