@@ -202,8 +202,8 @@ namespace Dravirix.TextLab.Engine
         {
             get
             {
-                // Three decimals; 30 prints "(30.000".
-                return string.Format("({0:F3}", AvrCharInLine);
+                // Three decimals; 30 prints "30.000".
+                return string.Format("{0:F3}", AvrCharInLine);
             }
         }
 
@@ -211,7 +211,7 @@ namespace Dravirix.TextLab.Engine
         {
             get
             {
-                return string.Format("({0:F3}", AvrWordInLine);
+                return string.Format("{0:F3}", AvrWordInLine);
             }
         }
 
@@ -219,7 +219,7 @@ namespace Dravirix.TextLab.Engine
         {
             get
             {
-                return string.Format("({0:F3}", AvrCharInWord);
+                return string.Format("{0:F3}", AvrCharInWord);
             }
         }
     }

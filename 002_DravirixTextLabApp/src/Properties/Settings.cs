@@ -16,6 +16,17 @@ namespace Dravirix.TextLab.App.Properties
             get { return defaultInstance; }
         }
 
+        /// <summary>
+        /// Mono's settings provider writes the values that were not changed as empty, so every
+        /// value is marked changed before a save.
+        /// </summary>
+        public override void Save()
+        {
+            foreach (SettingsPropertyValue value in PropertyValues)
+                value.PropertyValue = value.PropertyValue;
+            base.Save();
+        }
+
         #region Options
 
         [UserScopedSetting, DefaultSettingValue("False")]
