@@ -409,6 +409,9 @@ BOOL PostMessage(HWND hwnd, unsigned msg, uintptr_t wparam, intptr_t lparam)
 		int x, y, wx, wy;
 		unsigned mask;
 		XQueryPointer(dpy, DefaultRootWindow(dpy), &root, &child, &x, &y, &wx, &wy, &mask);
+		/* The window manager must grab the keyboard: a hotkey's grab, active while its key is
+		   still down, is given up first. */
+		XUngrabKeyboard(dpy, CurrentTime);
 		/* _NET_WM_MOVERESIZE_MOVE_KEYBOARD is 10, _NET_WM_MOVERESIZE_SIZE_KEYBOARD 9. */
 		ask_window_manager(managed(hwnd), "_NET_WM_MOVERESIZE", x, y, command == SC_MOVE ? 10 : 9, 0, 1);
 	} else {
