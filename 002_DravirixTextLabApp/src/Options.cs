@@ -1,4 +1,7 @@
 using System;
+using System.ComponentModel;
+using System.Configuration;
+using System.Xml.Linq;
 using Dravirix.TextLab.Engine;
 using TextTypes = Dravirix.TextLab.Engine.TextTypes;
 using Dravirix.Util;
@@ -220,25 +223,38 @@ namespace Dravirix.TextLab.App
         }
 
         /// <summary>
-        /// Writes the current per-user configuration, both roaming and local, to the given path.
+        /// The trial's own state is neither exported nor imported.
+        /// </summary>
+        private static readonly string[] trialSettings = { "TrialStart", "UsageCount", "TotalTicks" };
+
+        /// <summary>
+        /// Writes the user settings to the given path as the user's configuration file holds them.
+        /// Mono's ConfigurationManager does not open the file that its settings provider writes,
+        /// so the settings themselves are written here.
         /// </summary>
         public void SaveFile(string filePath)
         {
-            var config = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.PerUserRoamingAndLocal);
+            var settings = new XElement(typeof(Settings).FullName);
+            foreach (SettingsProperty property in Settings.Default.Properties)
+                if (Array.IndexOf(trialSettings, property.Name) < 0)
+                    settings.Add(new XElement("setting", new XAttribute("name", property.Name), new XAttribute("serializeAs", "String"),
+                        new XElement("value", TypeDescriptor.GetConverter(property.PropertyType).ConvertToInvariantString(Settings.Default[property.Name]))));
 
-            config.SaveAs(filePath);
+            new XElement("configuration", new XElement("userSettings", settings)).Save(filePath);
         }
 
         /// <summary>
-        /// Replaces the per-user configuration with the given file and reads the options from it.
+        /// Keeps the settings of a file that SaveFile wrote and reads the options from them.
         /// </summary>
         public void LoadFile(string filePath)
         {
-            var config = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.PerUserRoamingAndLocal);
-
-            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(config.FilePath));
-            System.IO.File.Copy(filePath, config.FilePath, true);
-            Settings.Default.Reload();
+            foreach (XElement setting in XElement.Load(filePath).Descendants("setting"))
+            {
+                SettingsProperty property = Settings.Default.Properties[(string)setting.Attribute("name")];
+                if (property != null && Array.IndexOf(trialSettings, property.Name) < 0)
+                    Settings.Default[property.Name] = TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString((string)setting.Element("value"));
+            }
+            Settings.Default.Save();
             LoadConfig();
         }
 

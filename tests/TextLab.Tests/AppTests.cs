@@ -169,6 +169,43 @@ namespace Dravirix.TextLab.Tests
         }
 
         [Fact]
+        public void T7_SettingsAreExportedAndImportedWithoutTheTrial()
+        {
+            string file = Path.GetTempFileName();
+            var options = new Options(null);
+            options.LoadConfig();
+            int width = options.TextWidth;
+            DateTime start = Settings.Default.TrialStart;
+            try
+            {
+                options.TextWidth = 66;
+                options.ListMarkName = Options.ListMarkNames[3];
+                options.SaveConfig();
+                options.SaveFile(file);
+                Assert.Contains("<value>66</value>", File.ReadAllText(file));
+
+                options.TextWidth = 99;
+                options.ListMarkName = Options.ListMarkNames[0];
+                options.SaveConfig();
+                Settings.Default.TrialStart = new DateTime(2001, 2, 3);
+                options.LoadFile(file);
+                Assert.Equal(66, options.TextWidth);
+                Assert.Equal(ListMark.LatinNumbers, options.ListMark);
+                Assert.Equal(66, Settings.Default.RightBorder);
+                Assert.Equal(new DateTime(2001, 2, 3), Settings.Default.TrialStart);
+            }
+            finally
+            {
+                options.TextWidth = width;
+                options.ListMarkName = Options.ListMarkNames[0];
+                options.SaveConfig();
+                Settings.Default.TrialStart = start;
+                Settings.Default.Save();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void T6_ExternalActionRunsTheProgramOnTheSelection()
         {
             var action = new ExternalAction { ExternalPath = "mono", ExternalArgs = "TextLabCmd.exe -action:UpperCase -cp:65001", ExternalTimeout = 20000 };
