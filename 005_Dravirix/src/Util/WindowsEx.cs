@@ -110,6 +110,9 @@ namespace Dravirix.Util {
     }
 
     static void SendCtrlAnd(VK vk) {
+      // The message loop passes on this program's own pending requests first, such as a new
+      // clipboard owner, so that the other window sees them before the keys.
+      Application.DoEvents();
       var inputs = new[] { Key(VK.CONTROL, false), Key(vk, false), Key(vk, true), Key(VK.CONTROL, true) };
       if (Entry.SendInput((uint)inputs.Length, inputs, Marshal.SizeOf(typeof(INPUT))) != inputs.Length)
         throw new System.ComponentModel.Win32Exception(Marshal.GetLastWin32Error());
