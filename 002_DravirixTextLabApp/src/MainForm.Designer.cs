@@ -39,6 +39,9 @@ namespace Dravirix.TextLab.App
         {
             if (disposing && (components != null))
             {
+                // Mono's NotifyIcon does not join the container, and left undisposed it crashes
+                // Mono at exit.
+                notifyIcon.Dispose();
                 components.Dispose();
             }
             base.Dispose(disposing);
