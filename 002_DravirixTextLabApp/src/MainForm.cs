@@ -663,7 +663,11 @@ namespace Dravirix.TextLab.App
 
         public static void NavigateToRequestKeyPage()
         {
-            System.Diagnostics.Process.Start(Properties.Resources.RequestKey_Url);
+            // Mono 6 opens no web page through the shell on Linux; xdg-open does.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                System.Diagnostics.Process.Start("xdg-open", Properties.Resources.RequestKey_Url);
+            else
+                System.Diagnostics.Process.Start(Properties.Resources.RequestKey_Url);
         }
 
         #endregion
