@@ -61,6 +61,17 @@ namespace Dravirix.TextLab.Tests
         }
 
         [Fact]
+        public void StatisticsCountTheSelectionAndFormatItsShares()
+        {
+            TextStatistics info = TextEngine.GetTextInfo("ab cd\n    ef  ", NaturalText.Instance, 4);
+            Assert.Equal(new[] { 2, 3, 14, 6, 2 }, new[] { info.Lines, info.Words, info.Chars, info.NonspaceChars, info.UselessSpaces });
+            Assert.Equal(3, info.TabSavedSpaces);
+            Assert.Equal(string.Format("6 ({0:F3}%)", 600.0 / 14), info.NonspaceCharsF);
+            Assert.Equal(7.0.ToString("F3"), info.AvrCharInLineF);
+            Assert.Equal("0", new TextStatistics().SpacesF);
+        }
+
+        [Fact]
         public void JustifyPadsGapsFromTheLeftAndLeavesTheLastLine()
         {
             Assert.Equal("aa  bb  cc\ndd", TextEngine.JustifyOneParagraph("aa bb cc dd", 0, 10));
