@@ -568,6 +568,7 @@ namespace Dravirix.TextLab.App
 				Name = "Cut Comments",
 				Category = ProgrammingCategory,
 				Description = "",
+				NeedCopy = true,
 				MenuImage = Resources.CutImage,
 				TextChanger = delegate (string s, string p, ref string t, ref string c, TextAction a, Options op)
 				{ c = TextEngine.CopyCommentArea(s, op.TextType);

@@ -61,6 +61,7 @@ namespace Dravirix.TextLab.Tests
             var options = new Options(null) { TextTypeName = Options.TextTypeNames[1] };
             string target = "", copy = "";
             var cut = Find("Cut Comments");
+            Assert.True(cut.NeedCopy);
             cut.TextChanger("a; // one\nb; // two", "", ref target, ref copy, cut, options);
             Assert.Equal("a;\nb;", target);
             Assert.Equal(" one\n two", copy);
