@@ -29,16 +29,8 @@ namespace Dravirix.TextLab.App
                 Action action;
                 if ((bool)element.Attribute("external"))
                 {
-                    action = new ExternalAction
-                    {
-                        Name = (string)element.Attribute("name"),
-                        Category = DefaultActions.ExternalCategory,
-                        Description = (string)element.Attribute("path") + " " + (string)element.Attribute("args"),
-                        ExternalPath = (string)element.Attribute("path"),
-                        ExternalArgs = (string)element.Attribute("args"),
-                        ExternalTimeout = (int)element.Attribute("timeout"),
-                        Interactive = (bool)element.Attribute("interactive")
-                    };
+                    action = NewExternalAction((string)element.Attribute("name"), (string)element.Attribute("path"),
+                        (string)element.Attribute("args"), (int)element.Attribute("timeout"), (bool)element.Attribute("interactive"));
                     actions.Add(action);
                 }
                 else
@@ -55,6 +47,23 @@ namespace Dravirix.TextLab.App
                 action.KeyModifiers = (KeyModifiers)Enum.Parse(typeof(KeyModifiers), (string)element.Attribute("modifiers"));
                 action.Keys = (Keys)Enum.Parse(typeof(Keys), (string)element.Attribute("keys"));
             }
+        }
+
+        /// <summary>
+        /// A custom action that runs the program on the selection; its description is the command.
+        /// </summary>
+        public static ExternalAction NewExternalAction(string name, string path, string args, int timeout, bool interactive)
+        {
+            return new ExternalAction
+            {
+                Name = name,
+                Category = DefaultActions.ExternalCategory,
+                Description = path + " " + args,
+                ExternalPath = path,
+                ExternalArgs = args,
+                ExternalTimeout = timeout,
+                Interactive = interactive
+            };
         }
 
         public static void SaveConfig(List<Action> actions)
