@@ -69,9 +69,9 @@ Example:
 		static string CorrectNewLines(string src) {
 			string result = "";
 			for (int i = 0; i < src.Length; i++) {
-				// A lone \r or \n becomes Environment.NewLine, e.g. "a\rb" gives "a\r\nb"; the
-				// first character is always copied unchanged.
-				if (i >= 1 && (src[i] == '\n' && src[i-1] != '\r' || src[i] == '\r' && src[i-1] != '\n'))
+				// A lone \r or \n becomes Environment.NewLine, e.g. "a\rb" gives "a\r\nb"; a \r\n
+				// pair is copied unchanged.
+				if (src[i] == '\n' && (i == 0 || src[i-1] != '\r') || src[i] == '\r' && (i + 1 == src.Length || src[i+1] != '\n'))
 					result += Environment.NewLine;
 				else
 					result += src[i];

@@ -12,6 +12,9 @@ namespace Dravirix.TextLab.Tests
             string error;
             string output = Run("Adapter.SpellChecker.exe", "I recieve a\n\nlline, okay.\n", out error, "-lang:en-us", "-cp:65001");
             Assert.Equal("I receive a\n\nline, okay.\n", output);
+            // A \r\n pair stays one line break.
+            output = Run("Adapter.SpellChecker.exe", "I recieve\r\nit.", out error, "-lang:en-us", "-cp:65001");
+            Assert.Equal("I receive\r\nit.", output);
             output = Run("Adapter.SpellChecker.exe", "Превет, мир", out error, "-lang:ru-ru", "-cp:65001");
             Assert.Equal("Ревет, мир", output);
         }
