@@ -321,7 +321,7 @@ namespace Dravirix.TextLab.Engine
 			string left_text = new string(' ', left);
 			string str = left_text;
 			foreach (string word in wordList) {
-				if (str.Length + word.Length + 1 <= width + left) {
+				if (str.Length == left || str.Length + word.Length + 1 <= width + left) {
 					str += (str.Length == left ? "" : " ")  + word;
 				} else {
 					if (dest != string.Empty)
@@ -376,7 +376,7 @@ namespace Dravirix.TextLab.Engine
 			string left_text = new string(' ', left);
 			string str = left_text;
 			foreach (string word in wordList) {
-				if (str.Length + word.Length + 1 <= width + left) {
+				if (str.Length == left || str.Length + word.Length + 1 <= width + left) {
 					str += (str.Length == left? "" : " ") + word;
 				} else {
 					if (dest != string.Empty)
@@ -456,7 +456,7 @@ namespace Dravirix.TextLab.Engine
 			string left_text = new string(' ', left);
 			string str = left_text;
 			foreach (string word in wordList) {
-				if (str.Length + word.Length + 1 <= width + left) {
+				if (str.Length == left || str.Length + word.Length + 1 <= width + left) {
 					str += (str.Length == left ? "" : " ") + word;
 				} else {
 					if (dest != string.Empty)
@@ -541,9 +541,9 @@ namespace Dravirix.TextLab.Engine
 			string left_text = new string(' ', left);
 			string str = left_text;
 			foreach (string word in wordList) {
-				// The +1 reserves room for the separating space. It is counted even for the first
-				// word of a line, so that word must fit in width - 1.
-				if (str.Length + word.Length + 1 <= width + left) {
+				// The +1 reserves room for the separating space. The first word of a line goes in
+				// whatever its length.
+				if (str.Length == left || str.Length + word.Length + 1 <= width + left) {
 					str += (str.Length == left ? "" : " ") + word;
 				} else {
 					// Spaces still needed to reach the right border.
@@ -731,8 +731,8 @@ namespace Dravirix.TextLab.Engine
 		{
 			if (text == null)
 				throw new ArgumentNullException("text");
-			if (tabSize < 0)
-				throw new ArgumentOutOfRangeException("tabSize", "tabSize can't be negative.");
+			if (tabSize <= 0)
+				throw new ArgumentOutOfRangeException("tabSize", "tabSize can't be zero or negative.");
 
 			text = DeleteParagraphMarks(text, bulletSet);
 
@@ -1120,8 +1120,8 @@ namespace Dravirix.TextLab.Engine
 			if (text == null)
 				throw new ArgumentNullException("text");
 
-			if (tabSize < 0)
-				throw new ArgumentOutOfRangeException("tabSize", "tabSize can't be negative.");
+			if (tabSize <= 0)
+				throw new ArgumentOutOfRangeException("tabSize", "tabSize can't be zero or negative.");
 
 			text = DeleteLineMarks(text, bulletSet);
 
@@ -1191,8 +1191,8 @@ namespace Dravirix.TextLab.Engine
 			if (text == null)
 				throw new ArgumentNullException("text");
 
-			if (tabSize < 0)
-				throw new ArgumentOutOfRangeException("tabSize", "tabSize can't be negative.");
+			if (tabSize <= 0)
+				throw new ArgumentOutOfRangeException("tabSize", "tabSize can't be zero or negative.");
 
 			text = RemoveEmptyLines(DeleteLineMarks(text, bulletSet));
 
@@ -1376,7 +1376,7 @@ namespace Dravirix.TextLab.Engine
 
 			header = JoinLines(headerLines.ToArray());
 			footer = JoinLines(footerLines.ToArray());
-			return JoinLines(bodyLines.ToArray());
+			return JoinLines(bodyLines.ToArray()) ?? string.Empty;
 		}
 
 		/// <summary>
@@ -2073,16 +2073,21 @@ namespace Dravirix.TextLab.Engine
 				if (ch == textType.StringLiteralBourderMark) {
 					isQuotation = !isQuotation;
 				}
-				// A space-char or quote-char literal is emitted as its own token, so the space or
-				// quote inside it is not taken as a separator or a string border.
+				// A space-char or quote-char literal at a token start is emitted as its own token,
+				// and inside a token stays part of it, so the space or quote inside it is not taken
+				// as a separator or a string border.
 				if (textType.SpaceCharLiteral != null && line.Substring(span).StartsWith(textType.SpaceCharLiteral)) {
-					wordList.Add(textType.SpaceCharLiteral);
-					lastTokenBegin += textType.SpaceCharLiteral.Length;
+					if (span == lastTokenBegin) {
+						wordList.Add(textType.SpaceCharLiteral);
+						lastTokenBegin += textType.SpaceCharLiteral.Length;
+					}
 					span += textType.SpaceCharLiteral.Length - 1;
 					continue;
 				} else if (textType.QuotationCharLiteral != null && line.Substring(span).StartsWith(textType.QuotationCharLiteral)) {
-					wordList.Add(textType.QuotationCharLiteral);
-					lastTokenBegin += textType.QuotationCharLiteral.Length;
+					if (span == lastTokenBegin) {
+						wordList.Add(textType.QuotationCharLiteral);
+						lastTokenBegin += textType.QuotationCharLiteral.Length;
+					}
 					span += textType.QuotationCharLiteral.Length - 1;
 					continue;
 				}

@@ -41,6 +41,8 @@ namespace Dravirix.TextLab.Tests
             // -keepleft lets each paragraph keep its own left border.
             Assert.Equal("  a b\n\nc d", RunCmd("  a b\n\nc d", "-action:AlignLeft", "-keepleft"));
             Assert.Equal("  a b\n\n  c d", RunCmd("  a b\n\nc d", "-action:AlignLeft"));
+            // A first word wider than the text goes on the first line.
+            Assert.Equal("  abcdefghijkl\n  mn", RunCmd("  abcdefghijkl mn", "-action:AlignLeft", "-textwidth:10"));
         }
 
         [Fact]
@@ -49,6 +51,7 @@ namespace Dravirix.TextLab.Tests
             Assert.Equal("a b\n\nc d", RunCmd("a\nb\n\nc\nd", "-action:JoinLinesInOne"));
             Assert.Equal("a\nb\nc\nd", RunCmd("a\nb\n\nc\nd", "-action:JoinParagraphs"));
             Assert.Equal("a\n\nb", RunCmd("a\nb", "-action:DoubleLineSpace"));
+            Assert.Equal("  \n", RunCmd("  \n", "-action:DoubleLineSpace"));
         }
 
         [Fact]

@@ -57,6 +57,7 @@ namespace Dravirix.TextLab.Tests
             Assert.Equal("s = \"a  //  b\" // c  d", TextEngine.Unalign("s   =  \"a  //  b\"   // c  d", CLikeText.Instance));
             Assert.Equal("s = 'a -- b' -- c", TextEngine.Unalign("s  =  'a -- b'  -- c", Sql.Instance));
             Assert.Equal("c = ' ' // x", TextEngine.Unalign("c  =  ' '  // x", CLikeText.Instance));
+            Assert.Equal("f(' ') x", TextEngine.Unalign("f(' ')   x", CLikeText.Instance));
             Assert.Equal("s = \"q\\\" // r\"", TextEngine.Unalign("s  = \"q\\\" // r\"", CLikeText.Instance));
         }
 
