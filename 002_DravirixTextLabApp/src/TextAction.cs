@@ -72,6 +72,8 @@ namespace Dravirix.TextLab.App {
                     // more than one copy command.
                     if (!WaitNotEmptyClipboardText(options, out srcText)) {
                         Trace.Info("There is no selected text.");
+                        if (!string.IsNullOrEmpty(savedClipboardText))
+                            WindowsEx.SetClipboardText(savedClipboardText, maxWaitTime, askPeriod);
                         return;
                     }
                     Trace.Info("Text from Clipboard:" + Environment.NewLine + "{0}", srcText);

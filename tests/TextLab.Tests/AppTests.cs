@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Dravirix.TextLab.App;
 using Dravirix.TextLab.App.Properties;
 using Dravirix.TextLab.Engine;
+using Dravirix.Util;
 using Dravirix.WinApi;
 using Xunit;
 using Action = Dravirix.TextLab.App.Action;
@@ -53,6 +54,15 @@ namespace Dravirix.TextLab.Tests
             Assert.Equal("\tx", Change("Tabify", "    x", options));
             Assert.Equal("  x\n    y", Change("Clear All Formatting", "  1.   x  \n\t-  y", options));
             Assert.Equal("//x", Change("Comment", "x", new Options(null) { TextTypeName = Options.TextTypeNames[1] }));
+
+            // With nothing selected the clipboard keeps what it held.
+            using (var form = new MainForm())
+            {
+                WindowsEx.SetClipboardText("kept", 3000, 300);
+                var upper = Find("Make Uppercase");
+                upper.ActionProc(upper, new Options(form));
+                Assert.Equal("kept", WindowsEx.GetClipboardText(3000, 300));
+            }
         }
 
         [Fact]
