@@ -502,15 +502,15 @@ namespace Dravirix.TextLab.App
                 case ScreenPoint.TopRight:
                     return new Point(screenRect.Width - size.Width, 0);
                 case ScreenPoint.CenterLeft:
-                    return new Point(0, screenHalfHeight);
+                    return new Point(0, screenHalfHeight - (size.Height / 2));
                 case ScreenPoint.Center:
                     return new Point(screenHalfWidth - (size.Width / 2), screenHalfHeight - (size.Height / 2));
                 case ScreenPoint.CenterRight:
-                    return new Point(screenRect.Width - size.Width, screenHalfHeight - (size.Height));
+                    return new Point(screenRect.Width - size.Width, screenHalfHeight - (size.Height / 2));
                 case ScreenPoint.BottomLeft:
-                    return new Point(0, screenRect.Height);
+                    return new Point(0, screenRect.Height - (size.Height));
                 case ScreenPoint.BottomCenter:
-                    return new Point(screenHalfWidth - (size.Width / 2), screenRect.Height - (size.Height / 2));
+                    return new Point(screenHalfWidth - (size.Width / 2), screenRect.Height - (size.Height));
                 case ScreenPoint.BottomRight:
                     return new Point(screenRect.Width - size.Width, screenRect.Height - (size.Height));
                 default:
