@@ -753,7 +753,7 @@ namespace Dravirix.TextLab.Engine
 		#region Sort
 		/// <summary>
 		/// Keys are trimmed, so indentation does not affect order. The comparison is
-		/// culture-sensitive.
+		/// culture-sensitive. Leading and trailing blank lines stay where they are.
 		/// </summary>
 		public static string SortLines(string text, bool ascending)
 		{
@@ -773,9 +773,10 @@ namespace Dravirix.TextLab.Engine
 				};
 			}
 
-			string[] lines = SplitLines(text);
+			string header, footer;
+			string[] lines = SplitLines(SplitHeaderAndFooter(text, out header, out footer));
 			Array.Sort(lines, comparison);
-			return JoinLines(lines);
+			return JoinHeaderAndFooter(JoinLines(lines), header, footer);
 		}
 		#endregion
 

@@ -66,7 +66,7 @@ namespace Dravirix.TextLab.Tests
             Assert.Equal("1. a\n    b\n2. c", RunCmd("a\n    b\nc", "-action:MultiNumberedLines", "-nlistBtm"));
             Assert.Equal("+ a\n    - b", RunCmd("a\n    b", "-action:MultiBulletedLines", "-bullets:+,-"));
             Assert.Equal("a\nb", RunCmd("1. a\n+ b", "-action:CleanLineBullets", "-bullets:+"));
-            Assert.Equal("apple\nbanana\ncherry", RunCmd("cherry\napple\nbanana", "-action:SortLines"));
+            Assert.Equal("apple\nbanana\ncherry\n", RunCmd("cherry\napple\nbanana\n", "-action:SortLines"));
             Assert.Equal("I. a\n    b\n\nII. c", RunCmd("a\nb\n\nc", "-action:NumberedPgs", "-listmark:3"));
             Assert.Equal("* a\n\n* c", RunCmd("a\n\nc", "-action:BulletedPgs", "-bullets:*"));
             Assert.Equal("1. a\n\n    1.1. b", RunCmd("a\n\n    b", "-action:MultiNumberedPgs"));
