@@ -1865,6 +1865,8 @@ namespace Dravirix.TextLab.Engine
 		{
 			if (text == null)
 				throw new ArgumentNullException("text");
+			if (tabSize <= 0)
+				throw new ArgumentOutOfRangeException("tabSize", "tabSize can't be zero or negative.");
 
 			string header, footer;
 			string _text = SplitHeaderAndFooter(text, out header, out footer);
@@ -1984,6 +1986,8 @@ namespace Dravirix.TextLab.Engine
 		{
 			if (text == null)
 				throw new ArgumentNullException("text");
+			if (tabSize <= 0)
+				throw new ArgumentOutOfRangeException("tabSize", "tabSize can't be zero or negative.");
 
 			string header, footer;
 			string _text = SplitHeaderAndFooter(text, out header, out footer);
